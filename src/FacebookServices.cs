@@ -31,7 +31,7 @@ public class FacebookServices : MonoBehaviour
         else
         {
             // Requests the email and publish_actions permissions when there is no session.
-            FB.Login("email,publish_actions", loginCallBack);
+            FB.Login("email,publish_actions", logInCallBack);
         }
     }
 

@@ -43,7 +43,7 @@ public class Tile:MonoBehaviour{
         if(tile.bg.GetComponent<MeshCollider>() != null){
             Destroy(tile.bg.GetComponent<MeshCollider>());
         }
-        tile.bgManager.Init(background, new Vector2(1, 9));
+        tile.bgManager.Init(tile.bg.GetComponent<MeshRenderer>().material, new Vector2(1, 9));
         tile.bgManager.randomize();
     }
 
@@ -55,7 +55,7 @@ public class Tile:MonoBehaviour{
         tile.stair.transform.localScale = new Vector3(stairSize.x, stairSize.y, 1);
         tile.stair.GetComponent<MeshRenderer>().material = new Material(stair);
         tile.stairManager = tile.stair.AddComponent<SpriteManager>();
-        tile.stairManager.Init(stair, new Vector2(5, 1));
+        tile.stairManager.Init(tile.stair.GetComponent<MeshRenderer>().material, new Vector2(5, 1));
         tile.stairManager.randomize();
         if(tile.stair.GetComponent<MeshCollider>() != null){
             Destroy(tile.stair.GetComponent<MeshCollider>());
