@@ -13,6 +13,7 @@ public class InAppPurchases : MonoBehaviour
 		inAppIds[0] = new InAppPurchaseID("charJumper0.85f", 0.99m , "$", InAppPurchaseTypes.NonConsumable);
 
 		desc.Android_InAppPurchaseAPI = InAppPurchaseAPIs.Android_v3Billing;
+		desc.Android_GooglePlay_InAppIDs = inAppIds;
 		InAppPurchaseManager.Init(desc, createdCallback);
 	}
 	 
@@ -32,9 +33,13 @@ public class InAppPurchases : MonoBehaviour
 	
 	private void buyAppCallback(string inAppID, bool succeeded)
 	{
+		if (succeeded)
+			Settings.isInAppDone = true;
 	}
 
 	private void restoreAppsCallback(string inAppID, bool succeeded)
 	{	
+		if (succeeded)
+			Settings.isInAppDone = true;
 	}
 }
