@@ -27,6 +27,8 @@ public class ConsecutiveVisits : MonoBehaviour {
              if(day > PlayerPrefs.GetInt("day") || (day <= PlayerPrefs.GetInt("day") && month > PlayerPrefs.GetInt("month"))
                  || month > PlayerPrefs.GetInt("month"))
              {
+                 PlayerPrefs.SetInt("month", month);
+                 PlayerPrefs.SetInt("day", day);
                  int counter = PlayerPrefs.GetInt("consecutiveVisitsCounter");
                  counter++;
 
