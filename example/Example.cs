@@ -30,6 +30,8 @@ public static class Example
 		scene.AddComponent<FacebookServices>();
 		scene.AddComponent<InAppPurchases>();
 		scene.AddComponent<ConsecutiveVisits>();
+		scene.AddComponent<BuyChoose>();
+		scene.AddComponent<QualityChecker>();
 		game.background = new Material();
 		game.stair = new Material();
 		game.bgSize = new Vector2(4, 2);

@@ -78,12 +78,10 @@ namespace Reign
 	public class InAppPurchaseID
 	{
 		public string ID;
-		public InAppPurchaseTypes Type;
 
 		public InAppPurchaseID (string id, decimal price, string currencySymbol, InAppPurchaseTypes type)
 		{
 			ID = id;
-			Type = type;
 		}
 	}
 
