@@ -31,7 +31,8 @@ public class GameServices : MonoBehaviour
 		init();
 		ScoreManager.Init(desc, createdCallback);
 
-		if (ScoreManager.IsAuthenticated)
+		authenticated = ScoreManager.IsAuthenticated;
+		if (authenticated)
 			return;
 		
 		ScoreManager.Authenticate(authenticateCallback);

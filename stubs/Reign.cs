@@ -34,10 +34,10 @@ namespace Reign
 			get { return false; }
 		}
 
-		// Sets the service up anew, signed out, with an empty board for each leaderboard it is given.
+		// Sets the service up anew, with an empty board for each leaderboard it is given; a sign-in lasts
+		// for the process, as on a device.
 		public static void Init (ScoreDesc desc, Action<bool, string> createdCallback)
 		{
-			IsAuthenticated = false;
 			scores = desc.Android_GooglePlay_LeaderboardDescs.ToDictionary(leaderboard => leaderboard.ID, leaderboard => new List<int>());
 			createdCallback(true, null);
 		}

@@ -238,6 +238,14 @@ public class GameTests
 		services.postScore(3);
 		services.showLeaderboard();
 		Assert.Contains("leaderboard LeaderBoard: 7, 3", output.ToString());
+
+		// After a reload the service is still signed in.
+		start();
+		services = Object.FindObjectsOfType<GameServices>()[0];
+		services.signIn();
+		services.postScore(5);
+		services.showLeaderboard();
+		Assert.Contains("leaderboard LeaderBoard: 5", output.ToString());
 	}
 
 	class PaidBilling : InAppPurchaseAPI
