@@ -8,10 +8,10 @@ public class GameTiles : MonoBehaviour
 	public static GameTiles CreateTiles(int count, Material background, Material stair, Vector2 bgSize, Vector2 stairSize)
 	{
 		GameObject obj = new GameObject ("Tiles");
-		GameTiles tis = obj.AddComponent<GameTiles>();
-		tis.ySize = bgSize.y;
-		tis.createTiles (count, background, stair, bgSize, stairSize);
-		return tis;
+		GameTiles gameTiles = obj.AddComponent<GameTiles>();
+		gameTiles.ySize = bgSize.y;
+		gameTiles.createTiles (count, background, stair, bgSize, stairSize);
+		return gameTiles;
 	}
 
 	private void createTiles (int count, Material background, Material stair, Vector2 bgSize, Vector2 stairSize)
