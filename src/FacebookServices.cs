@@ -80,7 +80,7 @@ public class FacebookServices : MonoBehaviour
 
     public void likePage()
     {
-        WWW startUrl = new WWW("http://www.facebook.com/plugins/like.php?href=https%3A%2F%2Fwww.facebook.com%2Fbrilenia&width&layout=standard&action=like&show_faces=true&share=true&height=80&appId=YOUR_FACEBOOK_APP_ID");
+        new WWW("http://www.facebook.com/plugins/like.php?href=https%3A%2F%2Fwww.facebook.com%2Fbrilenia&width&layout=standard&action=like&show_faces=true&share=true&height=80&appId=YOUR_FACEBOOK_APP_ID");
     }
 
     /// <summary>

@@ -95,7 +95,7 @@ public class SpriteManager : MonoBehaviour {
 	}
 	
 	public void changeAnimationState (int value) {
-		if(value < (int)animations.Length) {
+		if(value < animations.Length) {
 			state = value;
 			_index = (int)animations[state].x;
 		}
