@@ -93,10 +93,4 @@ public class FacebookServices : MonoBehaviour
             shareScore(scoreToShare);
         }
     }
-
-    public static Facebook.FacebookDelegate loginCallBack
-    { 
-         get; 
-         set; 
-     } 
 }
